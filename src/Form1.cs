@@ -163,7 +163,7 @@ namespace Hp_Excel_Reader
 
                     else
                     {
-                        if (Section == 5)
+                        if (Section >= 5)
                         {
                             RomanNumeral += "V";
                             Section -= 5;
@@ -330,7 +330,7 @@ namespace Hp_Excel_Reader
             // Row 1 is skipped as the header row. The columns are checked in order 1, 2, 3 because
             // the script line relies on ExcelName, Note and MenuBits, which the name column has
             // just set.
-            for (int rows = 2; rows < lastRow; rows++)
+            for (int rows = 2; rows <= lastRow; rows++)
             {
 
                 if (MySheet.Cells[rows,1].Value2 != null)
