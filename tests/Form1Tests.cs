@@ -7,9 +7,9 @@ using Xunit;
 
 public class Form1Tests
 {
-    static object Field(Form1 form, string name)
+    static FieldInfo Field(string name)
     {
-        return typeof(Form1).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+        return typeof(Form1).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
     }
 
     // rows.xlsx is made from rows.tsv by ../shared/mkxlsx.py.
@@ -19,9 +19,8 @@ public class Form1Tests
         using (var form = new Form1())
         {
             // What Select SpreadSheet sets once a file is chosen.
-            typeof(Form1).GetField("Locationss", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(form, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "rows.xlsx"));
-            typeof(Form1).GetField("picked", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(form, true);
+            Field("Locationss").SetValue(form, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "rows.xlsx"));
+            Field("picked").SetValue(form, true);
 
             typeof(Form1).GetMethod("TextReader_Click", BindingFlags.Instance | BindingFlags.NonPublic)
                 .Invoke(form, new object[] { null, EventArgs.Empty });
@@ -43,7 +42,7 @@ public class Form1Tests
                 "Path opening II_\n" +
                 "Bob: This way.\n" +
                 "Alice: Bye.\n",
-                ((RichTextBox)Field(form, "SampleBox")).Text);
+                ((RichTextBox)Field("SampleBox").GetValue(form)).Text);
             Assert.Equal(
                 "function Branch__()\n" +
                 "Conversation.SetName(\"Alice\")\n" +
@@ -71,7 +70,7 @@ public class Form1Tests
                 "end\n" +
                 "\nsetsaydialog(saydialog)\n" +
                 "Branch__()",
-                ((RichTextBox)Field(form, "TotalScript")).Text);
+                ((RichTextBox)Field("TotalScript").GetValue(form)).Text);
         }
     }
 
@@ -85,7 +84,7 @@ public class Form1Tests
             for (int i = 0; i < cases.Length; i++)
             {
                 form.PutRomanNumber(cases[i]);
-                Assert.Equal(expected[i], Field(form, "RomanNumeral"));
+                Assert.Equal(expected[i], Field("RomanNumeral").GetValue(form));
             }
         }
     }
