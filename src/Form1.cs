@@ -106,17 +106,32 @@ namespace Hp_Excel_Reader
                 MyApp.Visible = false;
 
 
-                MyBook = MyApp.Workbooks.Open(Locationss);
-                // Only the first worksheet is read.
-                MySheet = (Excel.Worksheet)MyBook.Sheets[1];
+                // The workbook is closed and Excel quit even when reading fails, so no hidden
+                // Excel process is left behind.
+                try
+                {
+                    MyBook = MyApp.Workbooks.Open(Locationss);
+                    try
+                    {
+                        // Only the first worksheet is read.
+                        MySheet = (Excel.Worksheet)MyBook.Sheets[1];
 
-                // The last used cell sets the loop bounds for rows. lastColl is stored but not
-                // read by the loop.
-                lastRow = MySheet.Cells.SpecialCells(Excel.XlCellType.xlCellTypeLastCell).Row;
-                lastColl = MySheet.Cells.SpecialCells(Excel.XlCellType.xlCellTypeLastCell).Column;
+                        // The last used cell sets the loop bounds for rows. lastColl is stored but
+                        // not read by the loop.
+                        lastRow = MySheet.Cells.SpecialCells(Excel.XlCellType.xlCellTypeLastCell).Row;
+                        lastColl = MySheet.Cells.SpecialCells(Excel.XlCellType.xlCellTypeLastCell).Column;
 
-                ReadExcelScript();
-                ((Excel._Workbook)MyBook).Close();
+                        ReadExcelScript();
+                    }
+                    finally
+                    {
+                        ((Excel._Workbook)MyBook).Close();
+                    }
+                }
+                finally
+                {
+                    MyApp.Quit();
+                }
 
             }
         }

@@ -17,6 +17,11 @@ namespace Microsoft.Office.Interop.Excel
         public bool Visible { get; set; }
 
         public Workbooks Workbooks { get; } = new Workbooks();
+
+        // There is no Excel process behind this stand-in, so there is nothing to end.
+        public void Quit()
+        {
+        }
     }
 
     public class Workbooks
