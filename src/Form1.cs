@@ -153,7 +153,8 @@ namespace Hp_Excel_Reader
         /// <summary>
         /// Turns a section number into the suffix used in generated function names. Only the steps
         /// 10, 9, 5, 4 and 1 are handled. Reaching zero appends "_" and ends the loop, so every
-        /// result ends in "_". For example, 14 gives "XIV_" and 0 gives just "_".
+        /// result ends in "_". For example, 14 gives "XIV_" and 0 gives just "_". A negative
+        /// number has no numeral and gives "_" as well.
         /// </summary>
         public void PutRomanNumber(int Section)
         {
@@ -192,7 +193,7 @@ namespace Hp_Excel_Reader
                             }
                             else
                             {
-                                if (Section == 0)
+                                if (Section <= 0)
                                 {
                                     RomanNumeral += "_";
                                     Continue = false;

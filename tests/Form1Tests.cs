@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Hp_Excel_Reader;
 using Xunit;
@@ -86,6 +87,10 @@ public class Form1Tests
                 form.PutRomanNumber(cases[i]);
                 Assert.Equal(expected[i], Field("RomanNumeral").GetValue(form));
             }
+
+            // A negative number, as a typo in a branch column gives, ends like 0 instead of looping.
+            Assert.True(Task.Run(() => form.PutRomanNumber(-1)).Wait(5000));
+            Assert.Equal("_", Field("RomanNumeral").GetValue(form));
         }
     }
 }
