@@ -368,10 +368,11 @@ namespace Hp_Excel_Reader
 
                 else { SampleBox.Text +=   ExcelName + "\n"; }
 
-                // The name and line are cleared on every row so that one row's speaker does not
-                // carry over into the next.
+                // The name, line and note flag are cleared on every row so that one row's speaker
+                // or empty note does not carry over into the next.
                 ExcelLine = "";
                 ExcelName = "";
+                Note = false;
 
             }
             // Closes the last function opened by GetSectionNumber. Earlier sections are closed by
