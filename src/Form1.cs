@@ -49,7 +49,7 @@ namespace Hp_Excel_Reader
         string EndFunction = " end\n\n";
 
         string PlayerName = "{$PlayerName}";
-        string Locationss = @"C:\Users\SampleUser\Documents\ExcelWB\TestSecond";
+        string SheetLocation = @"C:\Users\SampleUser\Documents\ExcelWB\TestSecond";
 
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Button FileButton;
@@ -82,10 +82,10 @@ namespace Hp_Excel_Reader
                  
                 // The chosen file replaces the default path, and it is the one opened on Read
                 // Sheet.
-                Locationss = OpenScript.FileName;
+                SheetLocation = OpenScript.FileName;
 
                 picked = true;
-                ScriptLocatonTB.Text = Locationss;
+                ScriptLocatonTB.Text = SheetLocation;
             }
 
         }
@@ -110,7 +110,7 @@ namespace Hp_Excel_Reader
                 // Excel process is left behind.
                 try
                 {
-                    MyBook = MyApp.Workbooks.Open(Locationss);
+                    MyBook = MyApp.Workbooks.Open(SheetLocation);
                     try
                     {
                         // Only the first worksheet is read.

@@ -20,7 +20,7 @@ public class Form1Tests
         using (var form = new Form1())
         {
             // What Select SpreadSheet sets once a file is chosen.
-            Field("Locationss").SetValue(form, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "rows.xlsx"));
+            Field("SheetLocation").SetValue(form, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "rows.xlsx"));
             Field("picked").SetValue(form, true);
 
             typeof(Form1).GetMethod("TextReader_Click", BindingFlags.Instance | BindingFlags.NonPublic)
