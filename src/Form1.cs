@@ -290,9 +290,9 @@ namespace Hp_Excel_Reader
 
         }
 
-        public void ReadScriptLine( int numbra)
+        public void ReadScriptLine( int num)
         {
-            ExcelLine = Convert.ToString(MySheet.Cells[numbra, 3].Value2);
+            ExcelLine = Convert.ToString(MySheet.Cells[num, 3].Value2);
 
             // The preview gets the text before quotes are escaped, so it shows the line as
             // written.
@@ -317,14 +317,14 @@ namespace Hp_Excel_Reader
             { 
                 if (MenuBits)
             {
-                int menunum = Convert.ToInt32(MySheet.Cells[numbra, 4].Value2);
+                int menunum = Convert.ToInt32(MySheet.Cells[num, 4].Value2);
                 PutRomanNumber(menunum);
 
                  TotalScript.Text += "menu(\"" + ExcelLine + "\",Branch_" + RomanNumeral + ")\n";
 
                 // A menu goes on until the next row has no name. At that point the menu function
                 // is closed and menu mode is switched off.
-                if (MySheet.Cells[numbra+1, 2].Value2 == null)
+                if (MySheet.Cells[num+1, 2].Value2 == null)
                 {
                     TotalScript.Text += EndFunction;
                     MenuBits = false;
