@@ -144,8 +144,7 @@ namespace Hp_Excel_Reader
         public void GetSectionNumber(int num)
         {
 
-            int Sect = Convert.ToInt32(MySheet.Cells[num, 1].Value2);
-            PutRomanNumber(Sect);
+            PutRomanNumber(Convert.ToInt32(MySheet.Cells[num, 1].Value2));
             SampleBox.Text += "Path opening " + RomanNumeral + "\n";
             TotalScript.Text +=  "function Branch_" + RomanNumeral + "()\n";
         }
@@ -317,8 +316,7 @@ namespace Hp_Excel_Reader
             { 
                 if (MenuBits)
             {
-                int menunum = Convert.ToInt32(MySheet.Cells[num, 4].Value2);
-                PutRomanNumber(menunum);
+                PutRomanNumber(Convert.ToInt32(MySheet.Cells[num, 4].Value2));
 
                  TotalScript.Text += "menu(\"" + ExcelLine + "\",Branch_" + RomanNumeral + ")\n";
 
