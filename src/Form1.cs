@@ -36,7 +36,7 @@ namespace Hp_Excel_Reader
         private static int lastColl = 0;
         private int section = 0;
 
-        // 2. String Declarations - start of the line/functions
+        // String Declarations - start of the line/functions
 
         string CallVisual = "Conversation.Visual(\"None\", \"None\", \"None\", \"None\", false)";
         string Comment = "--";
@@ -44,7 +44,7 @@ namespace Hp_Excel_Reader
         string LineOpen = "say (\"";
         string SelfReferance = "Me";
 
-        // 3. String Declarations - end of the line/functions
+        // String Declarations - end of the line/functions
         string LineEnd = "\")\n";
         string EndFunction = " end\n\n";
 
