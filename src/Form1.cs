@@ -29,7 +29,7 @@ namespace Hp_Excel_Reader
         private static Worksheet MySheet = null;
 
         private bool Note = false;
-        private bool MenuBits = false;
+        private bool MenuMode = false;
         private bool picked = false;
 
         private static int lastRow = 0;
@@ -248,7 +248,7 @@ namespace Hp_Excel_Reader
                     break;
              
                 case "*menu":
-                    MenuBits = true;
+                    MenuMode = true;
                     ExcelName = branchNumber.ToString() + " Route: ";
                     break;
 
@@ -314,7 +314,7 @@ namespace Hp_Excel_Reader
             }
             else
             { 
-                if (MenuBits)
+                if (MenuMode)
             {
                 PutRomanNumber(Convert.ToInt32(MySheet.Cells[num, 4].Value2));
 
@@ -325,7 +325,7 @@ namespace Hp_Excel_Reader
                 if (MySheet.Cells[num+1, 2].Value2 == null)
                 {
                     TotalScript.Text += EndFunction;
-                    MenuBits = false;
+                    MenuMode = false;
                 }
 
             }
@@ -342,7 +342,7 @@ namespace Hp_Excel_Reader
             TotalScript.Clear();
 
             // Row 1 is skipped as the header row. The columns are checked in order 1, 2, 3 because
-            // the script line relies on ExcelName, Note and MenuBits, which the name column has
+            // the script line relies on ExcelName, Note and MenuMode, which the name column has
             // just set.
             for (int rows = 2; rows <= lastRow; rows++)
             {
