@@ -308,9 +308,6 @@ namespace Hp_Excel_Reader
             if (Note)
             {
                 TotalScript.Text += ExcelName + ExcelLine + "\n";
-                // The note flag covers a single row only; it is cleared once the note line is
-                // written.
-                Note = false;
             }
             else
             { 
